@@ -148,7 +148,7 @@ namespace Free_AVI_Player
             lbPlaylist.SelectedIndex = sel;            
         }
 
-        private void btnMoveToTop_Click(object sender, RoutedEventArgs e)
+        private void btnMoveUp_Click(object sender, RoutedEventArgs e)
         {
             // Moves the selection up one slot. With nothing selected, or the first item selected,
             // the list stays as it is.
@@ -166,7 +166,7 @@ namespace Free_AVI_Player
             }
         }
 
-        private void btnMoveToBottom_Click(object sender, RoutedEventArgs e)
+        private void btnMoveDown_Click(object sender, RoutedEventArgs e)
         {
             // Moves the selection down one slot. With nothing selected, or the last item selected,
             // the list stays as it is.
