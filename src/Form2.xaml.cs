@@ -44,7 +44,7 @@ namespace Free_AVI_Player
                 var dropFiles = e.Data.GetData(DataFormats.FileDrop, true) as string[];
                 foreach (var file in dropFiles)
                 {
-                    const string SupportedByVlcRegex =
+                    const string SupportedByVlcExtensions =
                         ".AVI|.MPG|.MPEG|.MPE|.M1V|.M2V|.MP2V|.PVA|.EVO|.M2P|.TS|.TP|.TRP|.M2T|.M2TS|.MTS|.REC|.VOB|.IFO|" +
                         ".MKV|.WEBM|.MP4|.M4V|.MP4V|.MPV4|.HDMOV|.MOV|.3GP|.3GPP|.3G2|.3GP2|.FLV|.F4V|.OGM|.OGV|.RM|.RAM|.RPM|" +
                         ".RMM|.RT|.RP|.SMI|.SMIL|.WMV|.WMP|.WM|.ASF|.DAT|.RATDVD|.SMK|.BIK|.FLI|.FLC|.FLIC|.DSM|.DSV|.DSA|.DSS|" +
@@ -53,7 +53,7 @@ namespace Free_AVI_Player
                     // Each entry is compared as a whole string, dot included, after upper-casing
                     // the extension. For example, "clip.mkv" gives ".MKV" and is found. A name
                     // without an extension gives an empty string and is rejected.
-                    if (Array.IndexOf(SupportedByVlcRegex.Split('|'), Path.GetExtension(file).ToUpperInvariant()) < 0)
+                    if (Array.IndexOf(SupportedByVlcExtensions.Split('|'), Path.GetExtension(file).ToUpperInvariant()) < 0)
                     {
                         dropHandled = false;
                         break;
