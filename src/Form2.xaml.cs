@@ -38,7 +38,7 @@ namespace Free_AVI_Player
         /// </summary>
         private void lbPlaylist_DragOver(object sender, DragEventArgs e)
         {
-            var dropHandled = true;
+            var dropAccepted = true;
             if (e.Data.GetDataPresent(DataFormats.FileDrop, true))
             {
                 var dropFiles = e.Data.GetData(DataFormats.FileDrop, true) as string[];
@@ -55,15 +55,15 @@ namespace Free_AVI_Player
                     // without an extension gives an empty string and is rejected.
                     if (Array.IndexOf(SupportedByVlcExtensions.Split('|'), Path.GetExtension(file).ToUpperInvariant()) < 0)
                     {
-                        dropHandled = false;
+                        dropAccepted = false;
                         break;
                     }
                 }
             }
             else
-                dropHandled = false;
+                dropAccepted = false;
 
-            if (!dropHandled)
+            if (!dropAccepted)
             {
                 e.Effects = DragDropEffects.None;
                 e.Handled = true;
